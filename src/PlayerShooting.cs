@@ -773,7 +773,7 @@ public class PlayerShooting : MonoBehaviour
 		{
 				anim.SetBool ("isfiring", false);
 				anim.SetBool ("isReloading", false);
-				anim.Play ("AKTakeIn");
+				anim.Play ("AKTakeIN");
 		}
 
 		private bool isZooming = false;

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Mouse look; the death cut-scene turns it off through enabled.
+/// </summary>
+public class lookupMouse : MonoBehaviour
+{
+}
