@@ -134,7 +134,7 @@ public class GameTests
 		Assert.Equal("2", World.Text("LastWaveNumber"));
 		Assert.Equal("300", World.Text("HighScore"));
 		Assert.Equal((rpg + rpgLoaded).ToString(), World.Text("RPGAmmo"));
-		Assert.Equal((g3 + Shooter_G3Loaded()).ToString(), World.Text("G3Ammo"));
+		Assert.Equal((g3 + PlayerPrefs.GetInt("G3RemainingBullet")).ToString(), World.Text("G3Ammo"));
 
 		World.Find("Menu").SendMessage("OnBtnCountinueGame_Click");
 		World.Until(() => Engine.sceneName == Scenes.Game);
@@ -143,10 +143,8 @@ public class GameTests
 		Assert.Equal(300, SmartWaveManager.TotalScore);
 	}
 
-	static int Shooter_G3Loaded() { return PlayerPrefs.GetInt("G3RemainingBullet"); }
-
 	[Fact]
-	public void InfantryRunsFiresTwiceMovesOnAndDiesWithAHeadshot()
+	public void InfantryRunsFiresTwiceMovesOnAndDiesDisarmed()
 	{
 		World.Load(Scenes.Game);
 		World.WaveOut();
@@ -162,11 +160,10 @@ public class GameTests
 		Assert.Equal("RUN", infantry.GetComponent<Animator>().state);
 
 		int left = SmartWaveManager.enemiesinTrain;
-		infantry.transform.GetChild(1).gameObject.SendMessage("hit", 500f);
-		Assert.Equal(200, SmartWaveManager.TotalScore);
-		Assert.Equal("200", World.Text("Score"));
-		Assert.Equal("+200", World.Text("PlusScore"));
-		Assert.Equal("Headshot!", World.Text("Congrate"));
+		infantry.SendMessage("recieveDamage", new Vector3(500, 0, 1));
+		Assert.Equal(300, SmartWaveManager.TotalScore);
+		Assert.Equal("+300", World.Text("PlusScore"));
+		Assert.Equal("Disarmed!", World.Text("Congrate"));
 		Assert.Equal(left - 1, SmartWaveManager.enemiesinTrain);
 		Engine.Run(5.9f);
 		Assert.True(infantry.activeSelf);
@@ -296,14 +293,15 @@ public class GameTests
 	}
 
 	[Fact]
-	public void MouseFireHitsTheEnemyInTheSightWithBloodStatisticsAndZoom()
+	public void MouseFireAtTheHeadKillsWithBloodStatisticsAndZoom()
 	{
 		World.Load(Scenes.Game);
 		World.WaveOut();
 		GameObject infantry = World.Find("Infantry 0");
 		World.Until(() => infantry.activeSelf);
+		GameObject head = infantry.transform.GetChild(1).gameObject;
 		int shot = AnalyticsManager.AKShootedBullet, hit = AnalyticsManager.AKHitedBullet;
-		World.Aim(infantry.transform.GetChild(0).gameObject);
+		World.Aim(head);
 		Engine.MouseDown(0);
 		Engine.Frame();
 		Assert.Equal(hit + 1, AnalyticsManager.AKHitedBullet);
@@ -311,11 +309,14 @@ public class GameTests
 		Assert.Equal(1, PullManager.BloodPull[0].GetComponent<ParticleSystem>().playCount);
 		World.Until(() =>
 		{
-			World.Aim(infantry.transform.GetChild(0).gameObject);
-			return SmartWaveManager.TotalScore == 100;
+			World.Aim(head);
+			return SmartWaveManager.TotalScore > 0;
 		}, 1);
 		Engine.MouseUp(0);
 		Engine.Frame();
+		Assert.Equal("200", World.Text("Score"));
+		Assert.Equal("+200", World.Text("PlusScore"));
+		Assert.Equal("Headshot!", World.Text("Congrate"));
 		Assert.True(Shooter.ActiveCam.fieldOfView < 60);
 		int fired = AnalyticsManager.AKShootedBullet - shot;
 		Assert.Equal((30 - fired) + " / ∞", World.Text("Bullets"));

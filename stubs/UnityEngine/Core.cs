@@ -70,7 +70,8 @@ namespace UnityEngine
 			Engine.Register(this);
 		}
 
-		GameObject(string name, bool register) { this.name = name; }
+		/// <summary>A copy's shell: Instantiate adds its components and registers it.</summary>
+		GameObject() { }
 
 		public Transform transform { get { return (Transform)components[0]; } }
 		public GameObject gameObject { get { return this; } }
@@ -135,8 +136,8 @@ namespace UnityEngine
 
 		internal GameObject CloneTree(Transform parent, Dictionary<Object, Object> map)
 		{
-			GameObject copy = new GameObject(name + "(Clone)", false);
-			if (parent != null) copy.name = name;
+			GameObject copy = new GameObject();
+			copy.name = parent == null ? name + "(Clone)" : name;
 			copy.tag = tag;
 			copy.activeSelfValue = activeSelfValue;
 			map[this] = copy;
