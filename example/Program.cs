@@ -27,7 +27,7 @@ public static class Program
 			if (words.Length == 0 || words[0].StartsWith("#")) continue;
 			Console.WriteLine("> " + line.Trim());
 			try { Do(words[0], words.Length > 1 ? words[1] : ""); }
-			catch (Exception e) when (e is FormatException || e is ArgumentException) { Console.WriteLine("? " + e.Message); }
+			catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException) { Console.WriteLine("? " + e.Message); }
 			PrintChanges();
 		}
 		if (!Engine.quit)

@@ -114,7 +114,7 @@ public class GameTests
 		World.Load(Scenes.Game, () => PlayerPrefs.SetFloat("EKCG31", 0.9f));
 		World.Until(() => World.Logged("ERROR: ") || World.Wait());
 		Assert.Equal(0.9f, PlayerPrefs.GetFloat("EKCG31"));
-		Assert.False(PlayerPrefs.HasKey("ELimit"));
+		Assert.Equal(-1f, PlayerPrefs.GetFloat("ELimit", -1f));
 	}
 
 	[Fact]

@@ -59,7 +59,6 @@ namespace UnityEngine
 		}
 		public static void SetInt(string key, int value) { Set(key, value); }
 		public static void SetFloat(string key, float value) { Set(key, value); }
-		public static bool HasKey(string key) { return values.ContainsKey(key); }
 		public static void DeleteAll() { values.Clear(); Save(); }
 
 		static void Set(string key, object value)
@@ -68,7 +67,7 @@ namespace UnityEngine
 			Save();
 		}
 
-		public static void Save()
+		static void Save()
 		{
 			if (file == null) return;
 			List<string> lines = new List<string>();
