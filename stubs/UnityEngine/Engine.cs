@@ -33,9 +33,7 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			Unload();
-			coroutines.Clear();
 			Logs.Clear();
-			touching.Clear();
 			keys.Clear(); nextKeys.Clear(); buttonsDown.Clear(); buttonsUp.Clear(); nextDown.Clear(); nextUp.Clear();
 			time = 0; deltaTime = 0; Time.timeScale = 1;
 			loading = null; quit = quitRequested = false;
