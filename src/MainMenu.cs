@@ -142,7 +142,7 @@ public class MainMenu : MonoBehaviour
         gameObjectHelp.SetActive(false);
         gameObjectAboutUs.SetActive(false);
         gameObjectLeaderBoard.SetActive(false);
-        isAnythingEnabled = false;
+        isAnythingEnabled = GameObjectShopPanel.activeSelf;
     }
 
     /// <summary>
@@ -436,6 +436,7 @@ public class MainMenu : MonoBehaviour
     public void PurchaseFailedEvent()
     {
         Debug.Log("UNITY: PurchaseFailedEvent ");
+        HideLoading();
         UnityAndroidExtras.instance.makeToast("خطایی در روند پرداخت رخ داد.", 0);
     }
 
@@ -451,21 +452,21 @@ public class MainMenu : MonoBehaviour
             case "Ammo4":
                 PlayerPrefs.SetInt("G3Ammo", PlayerPrefs.GetInt("G3Ammo") + StoreHandler.G3Ammo1Count);
                 PlayerPrefs.SetInt("RPGAmmo", PlayerPrefs.GetInt("RPGAmmo") + StoreHandler.RPGAmmo1Count);
-                txtG3Ammo.text = PlayerPrefs.GetInt("G3Ammo", 0).ToString();
-                txtRPGAmmo.text = PlayerPrefs.GetInt("RPGAmmo", 0).ToString();
+                txtG3Ammo.text = (PlayerPrefs.GetInt("G3Ammo", 0) + PlayerPrefs.GetInt("G3RemainingBullet")).ToString();
+                txtRPGAmmo.text = (PlayerPrefs.GetInt("RPGAmmo", 0) + PlayerPrefs.GetInt("RPGRemainingBullet")).ToString();
 
                 break;
             case "Ammo5":
                 PlayerPrefs.SetInt("G3Ammo", PlayerPrefs.GetInt("G3Ammo") + StoreHandler.G3Ammo2Count);
                 PlayerPrefs.SetInt("RPGAmmo", PlayerPrefs.GetInt("RPGAmmo") + StoreHandler.RPGAmmo2Count);
-                txtG3Ammo.text = PlayerPrefs.GetInt("G3Ammo", 0).ToString();
-                txtRPGAmmo.text = PlayerPrefs.GetInt("RPGAmmo", 0).ToString();
+                txtG3Ammo.text = (PlayerPrefs.GetInt("G3Ammo", 0) + PlayerPrefs.GetInt("G3RemainingBullet")).ToString();
+                txtRPGAmmo.text = (PlayerPrefs.GetInt("RPGAmmo", 0) + PlayerPrefs.GetInt("RPGRemainingBullet")).ToString();
                 break;
             case "Ammo3":
                 PlayerPrefs.SetInt("G3Ammo", PlayerPrefs.GetInt("G3Ammo") + StoreHandler.G3Ammo3Count);
                 PlayerPrefs.SetInt("RPGAmmo", PlayerPrefs.GetInt("RPGAmmo") + StoreHandler.RPGAmmo3Count);
-                txtG3Ammo.text = PlayerPrefs.GetInt("G3Ammo", 0).ToString();
-                txtRPGAmmo.text = PlayerPrefs.GetInt("RPGAmmo", 0).ToString();
+                txtG3Ammo.text = (PlayerPrefs.GetInt("G3Ammo", 0) + PlayerPrefs.GetInt("G3RemainingBullet")).ToString();
+                txtRPGAmmo.text = (PlayerPrefs.GetInt("RPGAmmo", 0) + PlayerPrefs.GetInt("RPGRemainingBullet")).ToString();
                 break;
 
 
@@ -484,7 +485,7 @@ public class MainMenu : MonoBehaviour
     }
 
     /// <summary>
-    /// The loading panel stays up until a cancel or consume callback hides it.
+    /// The loading panel stays up until a cancel, failure or consume callback hides it.
     /// </summary>
     public void OnBtnAmmo1()
     {

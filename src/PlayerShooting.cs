@@ -120,13 +120,13 @@ public class PlayerShooting : MonoBehaviour
 
 
 		/// <summary>
-		/// x goes to G3 and y to RPG, each added to the stored ammo. This overwrites Magazin rather
-		/// than adding to it.
+		/// x goes to G3 and y to RPG, each added to the stored ammo and then to Magazin, which keeps
+		/// a first game's bonus.
 		/// </summary>
 		public void GetAmmo (Vector2 toAddAmmo)
 		{
-				G3.Magazin = Mathf.FloorToInt (toAddAmmo.x + PlayerPrefs.GetInt ("G3Ammo", 0));
-				RPG.Magazin = Mathf.FloorToInt (toAddAmmo.y + PlayerPrefs.GetInt ("RPGAmmo", 0));
+				G3.Magazin += Mathf.FloorToInt (toAddAmmo.x + PlayerPrefs.GetInt ("G3Ammo", 0));
+				RPG.Magazin += Mathf.FloorToInt (toAddAmmo.y + PlayerPrefs.GetInt ("RPGAmmo", 0));
 
 		}
 
@@ -189,7 +189,7 @@ public class PlayerShooting : MonoBehaviour
 				GunInitTime = Time.time;
 				// Must run before the ammo setup, because it sets the G3 and RPG counts to zero.
 				WeaponConstructor ();
-				if (PlayerPrefs.GetInt ("FirstGameEver") == 1) {
+				if (PlayerPrefs.GetInt ("FirstGameEver", 1) == 1) {
 						GiveBonunceAmmo ();
 				}
 				IntiatingAmmo ();
@@ -205,7 +205,7 @@ public class PlayerShooting : MonoBehaviour
 				// set here, after WeaponConstructor.
 				ShootAudioSource [0].clip = AK47.FringSound;
 				ShootAudioSource [1].clip = AK47.FringSound;
-				ShootAudioSource [1].clip = AK47.FringSound;
+				ShootAudioSource [2].clip = AK47.FringSound;
 				ShootAudioSource [3].clip = AK47.FringSound;
 		}
 
@@ -376,17 +376,19 @@ public class PlayerShooting : MonoBehaviour
 
 								ShootAudioSource [shootAudioSourceIndex].Play ();
 								shootAudioSourceIndex++;
-								if (shootAudioSourceIndex >= 2)
+								if (shootAudioSourceIndex >= 4)
 										shootAudioSourceIndex = 0;
 
 								StopCoroutine ("GunShockCancel");
 
 
-								// Firing zoom and spread growth start only for guns, only once,
-								// and only when not scoped.
+								// Firing zoom and spread growth start only for guns and only when
+								// not scoped; the spread growth is restarted, so one runs at a time.
 								if (!currentWeapon.Rocket && !isZooming && canZoom) {
 										StartCoroutine ("CameraZoom");
+										StopCoroutine ("CursorIncreaseErr");
 										StartCoroutine ("CursorIncreaseErr");
+										StopCoroutine ("ErrorRateIncrease");
 										StartCoroutine ("ErrorRateIncrease");
 										
 
@@ -438,7 +440,7 @@ public class PlayerShooting : MonoBehaviour
 														//instantiating the blood
 														GameObject bloodfx = PullManager.BloodPull [bloodIndex];
 														bloodfx.transform.position = hit.point;
-														bloodfx.transform.rotation = Quaternion.Euler (hit.normal);
+														bloodfx.transform.rotation = Quaternion.LookRotation (hit.normal);
 														bloodfx.SetActive (true);
 														bloodfx.GetComponent<ParticleSystem> ().Play ();
 
@@ -456,7 +458,7 @@ public class PlayerShooting : MonoBehaviour
 
 														GameObject metalImpact = PullManager.MetalImpactPull [MetalIndex];
 														metalImpact.transform.position = hit.point;
-														metalImpact.transform.rotation = Quaternion.Euler (hit.normal);
+														metalImpact.transform.rotation = Quaternion.LookRotation (hit.normal);
 														metalImpact.SetActive (true);
 														metalImpact.GetComponent<ParticleSystem> ().Play ();
 
@@ -485,7 +487,7 @@ public class PlayerShooting : MonoBehaviour
 						
 														GameObject imp = PullManager.ImpactPull [ImpactIndex];
 														imp.transform.position = hit.point;
-														imp.transform.rotation = Quaternion.Euler (hit.normal);
+														imp.transform.rotation = Quaternion.LookRotation (hit.normal);
 														imp.SetActive (true);
 														imp.GetComponent<ParticleSystem> ().Play ();
 						
@@ -500,7 +502,7 @@ public class PlayerShooting : MonoBehaviour
 
 						} else if (!isReloading && currentWeapon.Bullet <= 0 && !currentWeapon.Rocket) {
 								FinishFiring ();
-								StartCoroutine (Reloading ());
+								StartCoroutine ("Reloading");
 						}
 
 						yield return new WaitForSeconds (currentWeapon.FiringRate);
@@ -561,7 +563,7 @@ public class PlayerShooting : MonoBehaviour
 
 
 				if (currentWeapon.name == "RPG" && currentWeapon.Magazin > 0 && anim.GetCurrentAnimatorStateInfo (0).IsName ("RPGFire")) {
-						StartCoroutine (Reloading ());
+						StartCoroutine ("Reloading");
 				}
 
 				if (currentWeapon.name == "RPG" && currentWeapon.Magazin <= 0) {
@@ -599,7 +601,8 @@ public class PlayerShooting : MonoBehaviour
 		public IEnumerator WeaponSwitch (int GunIndex, bool wasReloading)
 		{
 
-				StopCoroutine (Reloading ());
+				StopCoroutine ("Reloading");
+				FinishRealoding ();
 
 				// Wraps the index: -1 becomes 2 and 3 becomes 0.
 				if (GunIndex < 0) {
@@ -696,7 +699,7 @@ public class PlayerShooting : MonoBehaviour
 		//reloading function responsible for every thing happen on reloaing
 		public void GUNReload ()
 		{
-				StartCoroutine (Reloading ());
+				StartCoroutine ("Reloading");
 		}
 
 		public IEnumerator Reloading ()

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using System.Collections.Generic;
 
 /// <summary>
 /// Pooled rocket that flies straight, explodes once and returns to the pool.
@@ -94,7 +95,7 @@ public class Rocket : MonoBehaviour {
                 
 						GameObject go = PullManager.ExplosionPull [expIndex];
 						go.transform.position = ExplosionHit.point;
-						go.transform.rotation = Quaternion.Euler (ExplosionHit.normal);
+						go.transform.rotation = Quaternion.LookRotation (ExplosionHit.normal);
 						go.SetActive (true);
 						go.GetComponent<ParticleSystem> ().Play ();
                 
@@ -113,15 +114,17 @@ public class Rocket : MonoBehaviour {
                 
 								Collider[] colliders = Physics.OverlapSphere (ExplosionHit.point, 18);
 								// Every root within 18 units, including the direct target, also
-								// gets the splash message.
+								// gets the splash message, once however many colliders it has.
+								HashSet<GameObject> splashed = new HashSet<GameObject> ();
 								for (int i = 0; i < colliders.Length; i++) {
-										colliders [i].transform.root.gameObject.SendMessage ("recieveDamage", new Vector3 (400, 0, 0), SendMessageOptions.DontRequireReceiver);
+										if (splashed.Add (colliders [i].transform.root.gameObject))
+												colliders [i].transform.root.gameObject.SendMessage ("recieveDamage", new Vector3 (400, 0, 0), SendMessageOptions.DontRequireReceiver);
 								}
                 
-								StopCoroutine ("ShootRocket");
                 
                 
 						}         
+						StopCoroutine ("ShootRocket");
             
 						// Gives the explosion sound 4 s before the rocket returns to the pool.
 						StartCoroutine ("WaitAfewSecond");

@@ -33,9 +33,8 @@ public class SmartWaveManager : MonoBehaviour
 	public StateProperties NormalState = new StateProperties();
 	public StateProperties HardState = new StateProperties();
 	/// <summary>
-	/// Holds the parameters of the wave being prepared. LastWaveParamitiors points it at a stage's
-	/// own arrays, so EnemyDistrobiute must give it new arrays when it is done, not write into the
-	/// old ones.
+	/// Holds the parameters of the wave being prepared. LastWaveParamitiors gives it copies of a
+	/// stage's arrays, so EnemyDistrobiute's flooring never reaches the stage's own values.
 	/// </summary>
 	public StateProperties thisState = new StateProperties();
 	public float[] EasyInfantryStateRate = new float[4];
@@ -630,11 +629,11 @@ public class SmartWaveManager : MonoBehaviour
         int currentLVL = levelStateIndext(LevelStage[stateNumber]);
         switch (currentLVL){
         case 0 :
-            // Shares the stage's arrays rather than copying them, so flooring in EnemyDistrobiute
-            // also floors the stored stage count.
-            thisState.InfantryProperty = EasyState.InfantryProperty;
-            thisState.VehicleProperty = EasyState.VehicleProperty;
-            thisState.TankProperty = EasyState.TankProperty;
+            // Copies the stage's arrays, so flooring in EnemyDistrobiute leaves the stored stage
+            // count and its fraction as they are.
+            thisState.InfantryProperty = (float[])EasyState.InfantryProperty.Clone();
+            thisState.VehicleProperty = (float[])EasyState.VehicleProperty.Clone();
+            thisState.TankProperty = (float[])EasyState.TankProperty.Clone();
 
 
             enemiesinTrain = Mathf.FloorToInt(EasyState.InfantryProperty[0]) +
@@ -645,9 +644,9 @@ public class SmartWaveManager : MonoBehaviour
         break;
 
         case 1:
-            thisState.InfantryProperty = NormalState.InfantryProperty;
-            thisState.VehicleProperty = NormalState.VehicleProperty;
-            thisState.TankProperty = NormalState.TankProperty;
+            thisState.InfantryProperty = (float[])NormalState.InfantryProperty.Clone();
+            thisState.VehicleProperty = (float[])NormalState.VehicleProperty.Clone();
+            thisState.TankProperty = (float[])NormalState.TankProperty.Clone();
 
             enemiesinTrain = Mathf.FloorToInt(NormalState.InfantryProperty[0]) +
                             Mathf.FloorToInt(NormalState.VehicleProperty[0])  +
@@ -657,9 +656,9 @@ public class SmartWaveManager : MonoBehaviour
 
         case 2:
 
-            thisState.InfantryProperty = HardState.InfantryProperty;
-            thisState.VehicleProperty = HardState.VehicleProperty;
-            thisState.TankProperty = HardState.TankProperty;
+            thisState.InfantryProperty = (float[])HardState.InfantryProperty.Clone();
+            thisState.VehicleProperty = (float[])HardState.VehicleProperty.Clone();
+            thisState.TankProperty = (float[])HardState.TankProperty.Clone();
 
             enemiesinTrain = Mathf.FloorToInt(HardState.InfantryProperty[0]) +
                             Mathf.FloorToInt(HardState.VehicleProperty[0]) +
@@ -789,8 +788,7 @@ public class SmartWaveManager : MonoBehaviour
         _spawnpoint2.SendMessage("Spawn");
         _spawnpoint3.SendMessage("Spawn");
 
-        // Assigns new arrays so the stage arrays that thisState may still share are not
-        // overwritten.
+        // Back to the placeholder values, in new arrays.
         thisState.InfantryProperty    = new float[4] { 2f, 1f, 1f, 1f };
         thisState.VehicleProperty   = new float[4] { 1f, 1f, 1f, 1f };
         thisState.TankProperty     = new float[4] { 1f, 1f, 1f, 1f };

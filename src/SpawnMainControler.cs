@@ -44,7 +44,8 @@ public class SpawnMainControler : MonoBehaviour
 		Vector2 parameter=new Vector2(NumberOfZombie[curentWave],enemyType[curentWave]);
 		spawnPoint[SpawnPointOrder[curentWave]].SendMessage("Spawn",parameter);
 		curentWave++;
-		yield return new WaitForSeconds(timeStep[curentWave]);
+		if(curentWave<=SpawnPointOrder.Length-1)
+			yield return new WaitForSeconds(timeStep[curentWave]);
 		}
 	}
 }

@@ -46,7 +46,7 @@ public class ZombiScript : MonoBehaviour {
     /// </summary>
     void OnEnable()
     {
-        SmartWaveManager.OnNextWave -= KillForNextWave;
+        SmartWaveManager.OnNextWave += KillForNextWave;
         health = MaxHealth;
         dead = false;
         if (navmesh != null)
@@ -96,8 +96,8 @@ public class ZombiScript : MonoBehaviour {
         // arrive afterwards.
         if (health <= 0 &!dead)
         {
-            StopCoroutine(RifelManFire());
-            StartCoroutine("MovingControl");
+            StopCoroutine("RifelManFire");
+            StopCoroutine("MovingControl");
             int headshot;
             int disarmed;
             if (parameters.y == 1)
@@ -251,7 +251,7 @@ public class ZombiScript : MonoBehaviour {
                 anim.Play("From_standing_to_squat 0", 0);
             }
 	        transform.LookAt(player.position);
-            StartCoroutine(RifelManFire());
+            StartCoroutine("RifelManFire");
         }
        
        

@@ -31,8 +31,11 @@ public class GameTests
 				Assert.Equal("Wave 2  +2 G3  +1 RPG", World.Text("NextWave"));
 				Assert.Equal("2", World.Text("Wave"));
 				Assert.Equal(4f, Waves.EasyState.InfantryProperty[0]);
-				Assert.Equal(2, Shooter.G3.Bullet + Shooter.G3.Magazin);
-				Assert.Equal(1, Shooter.RPG.Bullet + Shooter.RPG.Magazin);
+				// A first game's bonus, 300 G3 and 10 RPG, plus the grant.
+				Assert.Equal(300 + 2, Shooter.G3.Bullet + Shooter.G3.Magazin);
+				Assert.Equal(10 + 1, Shooter.RPG.Bullet + Shooter.RPG.Magazin);
+				// The bodies of the last wave are cleared away when the next one begins.
+				Assert.DoesNotContain(Engine.FindAll<ZombiScript>(), z => z.gameObject.activeSelf);
 			}
 			World.WaveOut();
 		}
@@ -102,7 +105,8 @@ public class GameTests
 		Assert.Equal(2f, PlayerPrefs.GetFloat("EKCRPG1"));
 		Assert.Equal(0.3f, PlayerPrefs.GetFloat("ELimit"));
 		Assert.Equal(0.9f, PlayerPrefs.GetFloat("HLimit"));
-		World.WaveOut();
+		// The first wave may be out before the download ends.
+		World.Until(() => SmartWaveManager.wavenumber == 2);
 		World.ClearWave();
 		// Four infantry of 110 HP for the next wave: 4*110*1.5/150 = 4.4 and 4*110*2/1800 = 0.49.
 		Assert.Equal("Wave 2  +5 G3  +1 RPG", World.Text("NextWave"));
@@ -170,6 +174,19 @@ public class GameTests
 		Engine.Run(0.2f);
 		Assert.False(infantry.activeSelf);
 		Assert.Equal(new Vector3(124.9f, -96.8f, 56f), infantry.transform.position);
+
+		// One killed while it stands up from a crouch fires no more, stays where it fell and
+		// dies crouching.
+		infantry = World.Find("Infantry 2");
+		Animator anim = infantry.GetComponent<Animator>();
+		World.Until(() => anim.state == "From_squat_to_standing");
+		shots = infantry.GetComponent<ZombiScript>().FiringMuzel[0].playCount;
+		World.Kill(infantry);
+		Vector3 fell = infantry.transform.position;
+		Engine.Run(2f);
+		Assert.Equal(shots, infantry.GetComponent<ZombiScript>().FiringMuzel[0].playCount);
+		Assert.Equal(fell, infantry.transform.position);
+		Assert.Contains(anim.state, new[] { "Crouch_Death_01", "Die_squat" });
 	}
 
 	/// <summary>The Hard stage's kept values bring one vehicle and one tank.</summary>
@@ -323,12 +340,19 @@ public class GameTests
 		Engine.Run(1f);
 		Assert.Equal(60f, Shooter.ActiveCam.fieldOfView);
 		Assert.False(PullManager.BloodPull[0].activeSelf);
+
+		// The sights spread 8 a second while the fire is held, past the end of the firing zoom.
+		float sight = Shooter.gunSights[0].rectTransform.anchoredPosition.y;
+		World.Find("MainCamera").transform.LookAt(new Vector3(0, 0, 10));
+		Engine.MouseDown(0);
+		Engine.Run(1f);
+		Assert.InRange(Shooter.gunSights[0].rectTransform.anchoredPosition.y - sight, 7.5f, 8.5f);
 	}
 
 	[Fact]
 	public void EmptyGunReloadsAndWeaponsSwitchZoomAndTakeAmmo()
 	{
-		World.Load(Scenes.Game, () => PlayerPrefs.SetInt("G3Ammo", 200));
+		World.Load(Scenes.Game, () => { PlayerPrefs.SetInt("G3Ammo", 200); PlayerPrefs.SetInt("FirstGameEver", 0); });
 		Shooter.AK47.Bullet = 2;
 		World.Find("MainCamera").transform.LookAt(new Vector3(0, 0, 10));
 		Engine.MouseDown(0);
@@ -369,8 +393,9 @@ public class GameTests
 	public void AmmoLoadsAndReloadsClampToWhatTheMagazineHolds()
 	{
 		World.Load(Scenes.Game, () => { PlayerPrefs.SetInt("G3Ammo", 300); PlayerPrefs.SetInt("RPGAmmo", 2); PlayerPrefs.SetInt("RPGRemainingBullet", 1); });
-		Assert.Equal(new[] { 150, 150, 1, 2 }, new[] { Shooter.G3.Bullet, Shooter.G3.Magazin, Shooter.RPG.Bullet, Shooter.RPG.Magazin });
-		World.Load(Scenes.Game, () => PlayerPrefs.SetInt("G3Ammo", 40));
+		// A first game adds its bonus of 300 G3 and 10 RPG to what is stored.
+		Assert.Equal(new[] { 150, 450, 1, 12 }, new[] { Shooter.G3.Bullet, Shooter.G3.Magazin, Shooter.RPG.Bullet, Shooter.RPG.Magazin });
+		World.Load(Scenes.Game, () => { PlayerPrefs.SetInt("G3Ammo", 40); PlayerPrefs.SetInt("FirstGameEver", 0); });
 		Assert.Equal(new[] { 40, 0, 0, 0 }, new[] { Shooter.G3.Bullet, Shooter.G3.Magazin, Shooter.RPG.Bullet, Shooter.RPG.Magazin });
 
 		Shooter.G3.Bullet = 20;
@@ -389,12 +414,23 @@ public class GameTests
 		Shooter.GUNReload();
 		Engine.Run(1.2f);
 		Assert.Equal(0, Shooter.G3.Bullet);
+
+		// Switching away cancels a reload: it fills neither gun, and the next gun fires.
+		Shooter.G3.Magazin = 100;
+		Shooter.AK47.Bullet = 10;
+		Shooter.GUNReload();
+		Engine.Frame();
+		Shooter.NextWeaopen();
+		Engine.Run(1.2f);
+		Engine.MouseDown(0);
+		Engine.Frame();
+		Assert.Equal(new[] { 0, 100, 9 }, new[] { Shooter.G3.Bullet, Shooter.G3.Magazin, Shooter.AK47.Bullet });
 	}
 
 	[Fact]
 	public void RocketExplodesOnTheVehicleWithSplashAndTheRpgReloadsItself()
 	{
-		World.Load(Scenes.Game, () => PlayerPrefs.SetInt("RPGAmmo", 3));
+		World.Load(Scenes.Game, () => { PlayerPrefs.SetInt("RPGAmmo", 3); PlayerPrefs.SetInt("FirstGameEver", 0); });
 		Shooter.NextWeaopen();
 		World.Until(() => World.Shown("RPGIcon"), 3);
 		GameObject vehicle = PullManager.VehiclePull[0];
@@ -404,6 +440,12 @@ public class GameTests
 		v.MaxHealth = 1800;
 		v.player = Player.transform;
 		vehicle.SetActive(true);
+		// A rifleman beside it, of two colliders, takes the splash once and lives.
+		GameObject infantry = PullManager.InfantryPull[0];
+		infantry.transform.position = new Vector3(6, 0, 40);
+		infantry.GetComponent<NavMeshAgent>().speed = 0;
+		infantry.GetComponent<ZombiScript>().MaxHealth = 600;
+		infantry.SetActive(true);
 		Engine.Frame();
 		World.Aim(v.Body);
 		Engine.MouseDown(0);
@@ -412,6 +454,8 @@ public class GameTests
 		GameObject rocket = PullManager.RocketPull[0];
 		Assert.True(rocket.activeSelf);
 		World.Until(() => SmartWaveManager.TotalScore == 800, 2);
+		Engine.Frame();
+		Assert.Equal(800, SmartWaveManager.TotalScore);
 		GameObject explosion = PullManager.ExplosionPull[1];
 		Assert.True(explosion.activeSelf);
 		Assert.Equal(1, explosion.GetComponent<ParticleSystem>().playCount);

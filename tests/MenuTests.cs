@@ -158,7 +158,7 @@ public class MenuTests
 		Assert.Contains("screen: Shop Window", Analytics.Hits);
 
 		Press("OnBtnAmmo1");
-		Assert.True(World.Shown("PurchaseLoadingPanel"));
+		Assert.False(World.Shown("PurchaseLoadingPanel"));
 		Assert.True(World.Logged("Toast: خطایی در روند پرداخت رخ داد."));
 		Assert.Equal(10, PlayerPrefs.GetInt("G3Ammo"));
 		Assert.Equal(0, PlayerPrefs.GetInt("disableAdad"));
