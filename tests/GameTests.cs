@@ -1,4 +1,4 @@
-// The game scene's jobs (8-20), run on "Scene 3" as the start program builds it.
+// The game scene, "Scene 3": waves, enemies, weapons and scoring, run as the start program builds it.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.AI;

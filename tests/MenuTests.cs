@@ -1,4 +1,4 @@
-// The menu scene's jobs (1-7) and the rules they rest on.
+// The menu scene: its texts, loading, panels, shop and rating gift, and the rules they rest on.
 using System.Linq;
 using CafeBazarIab;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Rules of the enemies' movement that the infantry and vehicle jobs rest on, and the lookatObj job.
+// Rules of the enemies' movement that infantry and vehicles rest on, and lookatObj.
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
