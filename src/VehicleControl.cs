@@ -291,15 +291,15 @@ public class VehicleControl : MonoBehaviour
 		int nextRank=currentRank;
 		if(currentRank>=SmartWaveManager.maxRange & currentRank<= (SmartWaveManager.VehicleDestination.Length-1-SmartWaveManager.maxRange))
 		{
-			nextRank=(currentRank+UnityEngine.Random.Range(-(int)(SmartWaveManager.maxRange),(int) (SmartWaveManager.maxRange+1))) ;
+			nextRank=(currentRank+UnityEngine.Random.Range(-SmartWaveManager.maxRange,SmartWaveManager.maxRange+1)) ;
 		}
 		if (currentRank<SmartWaveManager.maxRange)
 		{
-			nextRank=(currentRank+UnityEngine.Random.Range(-(int)(currentRank),(int) (SmartWaveManager.maxRange+1))) ;
+			nextRank=(currentRank+UnityEngine.Random.Range(-currentRank,SmartWaveManager.maxRange+1)) ;
 		}
 		if (currentRank> (SmartWaveManager.VehicleDestination.Length-1-SmartWaveManager.maxRange))
 		{
-			nextRank=(currentRank+UnityEngine.Random.Range(-(int)(SmartWaveManager.maxRange),(int) (SmartWaveManager.VehicleDestination.Length-(currentRank)))) ;
+			nextRank=(currentRank+UnityEngine.Random.Range(-SmartWaveManager.maxRange,SmartWaveManager.VehicleDestination.Length-currentRank)) ;
 		}
 		IndextOfDestin=nextRank;
 		nextRank=Mathf.Clamp(nextRank,0,SmartWaveManager.VehicleDestination.Length-1);

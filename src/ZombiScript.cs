@@ -266,14 +266,12 @@ public class ZombiScript : MonoBehaviour {
         yield return null;
         if (issiting)
         {
-            // The integer Random.Range excludes its max, so 0..1 and 0..2 match the array lengths.
-            // Update these bounds if the arrays change.
-            anim.Play(SitdeadState[UnityEngine.Random.Range(0, 2)], 0);
+            anim.Play(SitdeadState[UnityEngine.Random.Range(0, SitdeadState.Length)], 0);
         }
         else
         {
            
-                anim.Play(deadState[UnityEngine.Random.Range(0, 3)], 0);
+                anim.Play(deadState[UnityEngine.Random.Range(0, deadState.Length)], 0);
             
         }
         //---------------------------------------debug
