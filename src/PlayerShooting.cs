@@ -149,15 +149,15 @@ public class PlayerShooting : MonoBehaviour
 		{
 				// Tops up both weapons from reserve. G3 with 20 loaded and 100 in reserve: demand
 				// 130, clamped to 100, leaving 120 loaded and 0 in reserve.
-				int toReloadG3 = G3.BulletCapacity - G3.Bullet;
-				int toReloadG3ReallyPossible = Mathf.FloorToInt (Mathf.Clamp (toReloadG3, 0, G3.Magazin));
-				G3.Bullet += toReloadG3ReallyPossible;
-				G3.Magazin -= toReloadG3ReallyPossible;
+				int toReload = G3.BulletCapacity - G3.Bullet;
+				int toReloadReallyPossible = Mathf.FloorToInt (Mathf.Clamp (toReload, 0, G3.Magazin));
+				G3.Bullet += toReloadReallyPossible;
+				G3.Magazin -= toReloadReallyPossible;
 
-				toReloadG3 = RPG.BulletCapacity - RPG.Bullet;
-				toReloadG3ReallyPossible = Mathf.FloorToInt (Mathf.Clamp (toReloadG3, 0, RPG.Magazin));
-				RPG.Bullet += toReloadG3ReallyPossible;
-				RPG.Magazin -= toReloadG3ReallyPossible;
+				toReload = RPG.BulletCapacity - RPG.Bullet;
+				toReloadReallyPossible = Mathf.FloorToInt (Mathf.Clamp (toReload, 0, RPG.Magazin));
+				RPG.Bullet += toReloadReallyPossible;
+				RPG.Magazin -= toReloadReallyPossible;
 		}
 
 		private void GiveBonunceAmmo ()
@@ -738,11 +738,11 @@ public class PlayerShooting : MonoBehaviour
 						// Same clamp as miniInitatigAmmo; an infinite weapon fills without
 						// reducing Magazin.
 						int demandBullet = currentWeapon.BulletCapacity - currentWeapon.Bullet;
-						int cappasity = Mathf.FloorToInt (Mathf.Clamp (demandBullet, 0, currentWeapon.Magazin));
+						int reloadedBullet = Mathf.FloorToInt (Mathf.Clamp (demandBullet, 0, currentWeapon.Magazin));
 			
-						currentWeapon.Bullet += cappasity;
+						currentWeapon.Bullet += reloadedBullet;
 						if (!currentWeapon.isInfinit) {
-								currentWeapon.Magazin -= cappasity;
+								currentWeapon.Magazin -= reloadedBullet;
 						}
 			
 						isReloading = false;

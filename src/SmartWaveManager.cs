@@ -97,7 +97,7 @@ public class SmartWaveManager : MonoBehaviour
 		// Loads the cached coefficients first. The request below is asynchronous, so the first
 		// wave uses these values if the request is slow or fails.
 		GetEKC ();
-		StartCoroutine ("GetJasonforEKC");
+		StartCoroutine ("GetJSONforEKC");
 
 		_spawnpoint1 = SpawnPoints [0].GetComponent<smartSpawnPoint> ();
 		_spawnpoint2 = SpawnPoints [1].GetComponent<smartSpawnPoint> ();
@@ -296,7 +296,7 @@ public class SmartWaveManager : MonoBehaviour
 		NormalState.DamageRangeLimit.x = PlayerPrefs.GetFloat("NLimit",0.8f);
 		HardState.DamageRangeLimit.x = PlayerPrefs.GetFloat("HLimit",0.95f);
 	}
-    IEnumerator GetJasonforEKC() {
+    IEnumerator GetJSONforEKC() {
 
         WWW www = new WWW("http://tuning.example/cms/?op=settings&f=grape");
 
@@ -678,21 +678,21 @@ public class SmartWaveManager : MonoBehaviour
         // Infantry up to 9 fills points three at a time. Example: 7 gives 3,3,1. Above 9, the
         // excess goes out at up to 2 per point on top of 3 each, so 13 gives 5,5,3. Placement is
         // capped at 15 while enemiesinTrain counts the full value.
-        float numofdt = Mathf.Floor(thisState.InfantryProperty[0] / 3f);
-        float numberofdt_temp = thisState.InfantryProperty[0];
-        if (numberofdt_temp <= 9)
+        float numberPerPoint = Mathf.Floor(thisState.InfantryProperty[0] / 3f);
+        float infantryNumber = thisState.InfantryProperty[0];
+        if (infantryNumber <= 9)
         {
-            _spawnpoint1.Infatry.Number = Mathf.Clamp(numberofdt_temp, 0, 3f);
-            _spawnpoint2.Infatry.Number = Mathf.Clamp(numberofdt_temp - _spawnpoint1.Infatry.Number, 0, 3f);
-            _spawnpoint3.Infatry.Number = Mathf.Clamp(numberofdt_temp - (_spawnpoint2.Infatry.Number + _spawnpoint1.Infatry.Number), 0, 3f);
+            _spawnpoint1.Infatry.Number = Mathf.Clamp(infantryNumber, 0, 3f);
+            _spawnpoint2.Infatry.Number = Mathf.Clamp(infantryNumber - _spawnpoint1.Infatry.Number, 0, 3f);
+            _spawnpoint3.Infatry.Number = Mathf.Clamp(infantryNumber - (_spawnpoint2.Infatry.Number + _spawnpoint1.Infatry.Number), 0, 3f);
 
         }
-        else if (numberofdt_temp > 9)
+        else if (infantryNumber > 9)
         {
-            numberofdt_temp -= 9;
-            _spawnpoint1.Infatry.Number = Mathf.Clamp(numberofdt_temp, 0, 2f);
-            _spawnpoint2.Infatry.Number = Mathf.Clamp(numberofdt_temp - _spawnpoint1.Infatry.Number, 0, 2f);
-            _spawnpoint3.Infatry.Number = Mathf.Clamp(numberofdt_temp - (_spawnpoint2.Infatry.Number + _spawnpoint1.Infatry.Number), 0, 2f);
+            infantryNumber -= 9;
+            _spawnpoint1.Infatry.Number = Mathf.Clamp(infantryNumber, 0, 2f);
+            _spawnpoint2.Infatry.Number = Mathf.Clamp(infantryNumber - _spawnpoint1.Infatry.Number, 0, 2f);
+            _spawnpoint3.Infatry.Number = Mathf.Clamp(infantryNumber - (_spawnpoint2.Infatry.Number + _spawnpoint1.Infatry.Number), 0, 2f);
             _spawnpoint1.Infatry.Number += 3f;
             _spawnpoint2.Infatry.Number += 3f;
             _spawnpoint3.Infatry.Number += 3f;
@@ -702,11 +702,11 @@ public class SmartWaveManager : MonoBehaviour
         thisState.VehicleProperty[0] =  Mathf.Floor(thisState.VehicleProperty[0]);
         // Vehicles and tanks split evenly, and the remainder goes to point 1 and then point 2.
         // Example: 8 gives 3,3,2.
-        numofdt = Mathf.Floor(thisState.VehicleProperty[0] / 3f);
+        numberPerPoint = Mathf.Floor(thisState.VehicleProperty[0] / 3f);
 
-        _spawnpoint1.Vehicle.Number = numofdt;
-        _spawnpoint2.Vehicle.Number = numofdt;
-        _spawnpoint3.Vehicle.Number = numofdt;
+        _spawnpoint1.Vehicle.Number = numberPerPoint;
+        _spawnpoint2.Vehicle.Number = numberPerPoint;
+        _spawnpoint3.Vehicle.Number = numberPerPoint;
 
         if (thisState.VehicleProperty[0] % 3f == 1)
         {
@@ -720,10 +720,10 @@ public class SmartWaveManager : MonoBehaviour
 
         //tank
         thisState.TankProperty[0] =  Mathf.Floor(thisState.TankProperty[0]);
-        numofdt = Mathf.Floor(thisState.TankProperty[0] / 3f);
-        _spawnpoint1.Tank.Number = numofdt;
-        _spawnpoint2.Tank.Number = numofdt;
-        _spawnpoint3.Tank.Number = numofdt;
+        numberPerPoint = Mathf.Floor(thisState.TankProperty[0] / 3f);
+        _spawnpoint1.Tank.Number = numberPerPoint;
+        _spawnpoint2.Tank.Number = numberPerPoint;
+        _spawnpoint3.Tank.Number = numberPerPoint;
 
 
         if (thisState.TankProperty[0] % 3f == 1)

@@ -246,21 +246,21 @@ public class VehicleControl : MonoBehaviour
 			// units), then forward the same amount, for no net movement.
 			float steps=sign*(1.0f/8f);
 			bool pushback=true;
-			int cunt=0;
+			int shakeCount=0;
 			while (!aftershake& Tank==true)
 			{
 				
-				if((cunt<5)&pushback==true)
+				if((shakeCount<5)&pushback==true)
 				{
 					transform.position+=(FiringPart.transform.forward*steps)*-1;
-					cunt++;
+					shakeCount++;
 				}
 				else
 				{
 					pushback=false;
 					transform.position+=(FiringPart.transform.forward*steps)*1;
-					cunt--;
-					if(cunt<=0)
+					shakeCount--;
+					if(shakeCount<=0)
 					{
 						aftershake=true;
 					}

@@ -209,7 +209,7 @@ public class VehiclePeopleControl : MonoBehaviour
 				NumberofInfantry--;
 				PullManager.InfantryPull[i].transform.position=SpawnPoint.position;
 				ZombiScript enemyscript=PullManager.InfantryPull[i].GetComponent<ZombiScript>();
-				NavMeshAgent navmesh=PullManager.InfantryPull[i].GetComponent<NavMeshAgent>();
+				NavMeshAgent infantryNavmesh=PullManager.InfantryPull[i].GetComponent<NavMeshAgent>();
 				
 				// The first two slots of the range are support troops sent to CoverPlace[0] and
 				// [1]. With a lower index of 4, slots 4 and 5 get DetinIndext 8 and 9.
@@ -228,7 +228,7 @@ public class VehiclePeopleControl : MonoBehaviour
 				enemyscript.ChanceToMiss=1-AccurisyofInfantry;
 				
 				enemyscript.MaxHealth=HPofInfantry;
-				navmesh.speed=SpeedofInfantry;
+				infantryNavmesh.speed=SpeedofInfantry;
 				// Activated last, after position and stats are set, so the walker's OnEnable sees
 				// them.
 				PullManager.InfantryPull[i].SetActive(true);

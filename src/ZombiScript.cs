@@ -145,8 +145,8 @@ public class ZombiScript : MonoBehaviour {
     IEnumerator RifelManFire()
     {
         StopCoroutine("MovingControl");
-        int shootCunt = 0;
-        while(!dead && shootCunt<2)
+        int shootCount = 0;
+        while(!dead && shootCount<2)
         {
             audio.clip = m16sfx[UnityEngine.Random.Range(0, m16sfx.Length)];
             audio.Play();
@@ -168,7 +168,7 @@ public class ZombiScript : MonoBehaviour {
 	                }
 	            }
             yield return new WaitForSeconds(shootTimestep);
-            shootCunt++;
+            shootCount++;
         }
 
         if (!dead)
