@@ -715,7 +715,7 @@ public class PlayerShooting : MonoBehaviour
 
 						audioSource.clip = currentWeapon.ReloadSound;
 
-						GetComponent<AudioSource> ().Play ();
+						audioSource.Play ();
 
 						// Clearing isFiring ends the Fire loop.
 						isFiring = false;

@@ -266,7 +266,6 @@ public class SmartWaveManager : MonoBehaviour
         // does not save or score twice.
         Player.OnLoos -= LoosGame;
 
-        int oldscore = PlayerPrefs.GetInt("HighScore", 0);
         // The high score is kept only when Player.DeadGameOver is false.
         if (!Player.DeadGameOver && TotalScore>PlayerPrefs.GetInt("HighScore", 0))
         {
@@ -340,8 +339,6 @@ public class SmartWaveManager : MonoBehaviour
 		PlayerPrefs.SetFloat("EKCRPG1",tmpEkc[0]);
         PlayerPrefs.SetFloat("EKCRPG2",tmpEkc[1]);
 		PlayerPrefs.SetFloat("EKCRPG3",tmpEkc[2]);
-
-		float [] DLimit = new float[3] { jsonNode["ELimit"].AsFloat , jsonNode["NLimit"].AsFloat , jsonNode["HLimit"].AsFloat };
 
 		PlayerPrefs.SetFloat("ELimit",jsonNode["ELimit"].AsFloat);
 
